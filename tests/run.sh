@@ -1,6 +1,5 @@
 #!/bin/bash
-# Copies the site as the three test apps (client, admin, noacl), each with a fresh database,
-# serves them with run.sh on port 8090 and runs the HTTP tests against them
+# Serves copies of the site as the test apps client, admin and noacl on port 8090, then runs the tests
 cd "$(dirname "$0")/.."
 SITES=$(mktemp -d)
 for APP in client admin noacl; do
@@ -13,13 +12,9 @@ for APP in admin:A001 noacl:A002; do
 done
 ./run.sh 8090 "/client:$SITES/client/,/admin:$SITES/admin/,/noacl:$SITES/noacl/" &
 SERVER=$!
-for i in $(seq 60); do
-    curl -sf -o /dev/null http://127.0.0.1:8090/client/MF/frmOrderEntry.aspx && break
-    sleep 2
-done
+for i in $(seq 60); do curl -sf -o /dev/null 127.0.0.1:8090/client/MF/frmOrderEntry.aspx && break; sleep 2; done
 WEALTHERP_SITES=$SITES dotnet test tests/WealthERP.Tests
 RESULT=$?
-kill $SERVER
-wait $SERVER
+kill $SERVER; wait $SERVER
 rm -rf "$SITES"
 exit $RESULT

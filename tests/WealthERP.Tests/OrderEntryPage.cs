@@ -4,15 +4,9 @@ using System.Text.RegularExpressions;
 
 namespace WealthERP.Tests;
 
-// 
-// One browser session on a test app's page: the form is posted back as a browser posts it, with
-// the hidden inputs of the last response, the fields given and the button's name
-// 
+// One browser session on a test app's page: posts the hidden inputs of the last response, the fields and the button
 public class OrderEntryPage
 {
-    public static readonly string[] Submit = { "imgSubmit.x", "1", "imgSubmit.y", "1" };
-    public static readonly string[] Confirm = { "btnConfirm", "Confirm" };
-
     private readonly HttpClient oClient = new HttpClient();
     private readonly string strApp, strUrl;
     public string Html;
@@ -45,6 +39,8 @@ public class OrderEntryPage
     private static string Attribute(string strTag, string strName) =>
         WebUtility.HtmlDecode(Regex.Match(strTag, " " + strName + "=\"([^\"]*)\"").Groups[1].Value);
 
+    public string Message => Text("divErrMessage");
+
     public string Tag(string strId) => Regex.Match(Html, "<[^>]* id=\"" + strId + "\"[^>]*>").Value;
 
     public string Value(string strId) => Attribute(Tag(strId), "value");
@@ -52,16 +48,11 @@ public class OrderEntryPage
     public string Text(string strId) =>
         WebUtility.HtmlDecode(Regex.Match(Html, " id=\"" + strId + "\"[^>]*>([^<]*)<").Groups[1].Value);
 
-    public string[] Options(string strId) => Regex.Matches(Regex.Match(Html, " id=\"" + strId + "\".*?</select>",
-        RegexOptions.Singleline).Value, "<option[^>]*>([^<]*)<").Select(m => m.Groups[1].Value).ToArray();
-
-    // 
     // A query on the app's database, by the sqlite3 command
-    // 
     public string Sql(string strQuery)
     {
-        using Process oProcess = Process.Start(new ProcessStartInfo("sqlite3", new[] { Path.Combine(
-            Environment.GetEnvironmentVariable("WEALTHERP_SITES")!, strApp, "App_Data", "WealthERP.db"), strQuery })
+        using Process oProcess = Process.Start(new ProcessStartInfo("sqlite3", new[] {
+            Environment.GetEnvironmentVariable("WEALTHERP_SITES") + "/" + strApp + "/App_Data/WealthERP.db", strQuery })
             { RedirectStandardOutput = true })!;
         return oProcess.StandardOutput.ReadToEnd().Trim();
     }

@@ -1,5 +1,3 @@
-using System;
-using System.Data;
 using System.Web.UI;
 
 using FT;

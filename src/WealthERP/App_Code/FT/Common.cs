@@ -1,3 +1,7 @@
+// 
+// SessionManager here is the login stand-in: WealthERP's sign-in is not part of this project. When the
+// Session holds no user, the USER_MASTER row of the LoginUserId setting is kept in the Session as the user.
+// 
 using System;
 using System.Configuration;
 using System.Data;
@@ -17,31 +21,18 @@ namespace FT
 
     public class UserInfo
     {
-        public string MFConString
-        {
-            get { return ConfigurationManager.ConnectionStrings["MFConString"].ConnectionString; }
-        }
-
-        public string OMConString
-        {
-            get { return ConfigurationManager.ConnectionStrings["OMConString"].ConnectionString; }
-        }
+        public string MFConString = ConfigurationManager.ConnectionStrings["MFConString"].ConnectionString;
+        public string OMConString = ConfigurationManager.ConnectionStrings["OMConString"].ConnectionString;
     }
 
     public class LoginUser
     {
-        public string UserId { get; set; }
-        public string GroupId { get; set; }
-        public string UserUniqueId { get; set; }
-        public bool OdinUser { get; set; }
-        public int XPlazaGroupId { get; set; }
-        public UserInfo UserInfo { get; set; }
+        public string UserId, GroupId, UserUniqueId;
+        public bool OdinUser;
+        public int XPlazaGroupId;
+        public UserInfo UserInfo;
     }
 
-    // 
-    // Login stand-in: WealthERP's sign-in is not part of this project. When the Session holds
-    // no user, the USER_MASTER row of the LoginUserId setting is kept in the Session as the user.
-    // 
     public static class SessionManager
     {
         public static LoginUser GetLoggedinUser

@@ -7,23 +7,14 @@ namespace FT.GenericBL
 {
     public static class GenericConfigManager
     {
-        public static bool IsAdminUser
-        {
-            get { return Convert.ToBoolean(ConfigurationManager.AppSettings["IsAdminUser"]); }
-        }
-
-        public static bool EXCEPTION_STACKTRACE_STATUS
-        {
-            get { return Convert.ToBoolean(ConfigurationManager.AppSettings["EXCEPTION_STACKTRACE_STATUS"]); }
-        }
+        public static readonly bool IsAdminUser = Convert.ToBoolean(ConfigurationManager.AppSettings["IsAdminUser"]);
+        public static readonly bool EXCEPTION_STACKTRACE_STATUS =
+            Convert.ToBoolean(ConfigurationManager.AppSettings["EXCEPTION_STACKTRACE_STATUS"]);
     }
 
     public static class ConfigManager
     {
-        public static bool XPLAZA_STATUS
-        {
-            get { return Convert.ToBoolean(ConfigurationManager.AppSettings["XPLAZA_STATUS"]); }
-        }
+        public static readonly bool XPLAZA_STATUS = Convert.ToBoolean(ConfigurationManager.AppSettings["XPLAZA_STATUS"]);
     }
 
     public class GenericResponse
@@ -42,10 +33,7 @@ namespace FT.GenericBL
         }
     }
 
-    public enum ACLEnum
-    {
-        MFOrderEntry = 101
-    }
+    public enum ACLEnum { MFOrderEntry = 101 }
 
     public static class ACLManager
     {
@@ -62,9 +50,6 @@ namespace FT.GenericBL
         // 
         // Bits of USER_MASTER.nProductAllowed
         // 
-        public enum ProductAllowed
-        {
-            MutualFund = 2
-        }
+        public enum ProductAllowed { MutualFund = 2 }
     }
 }

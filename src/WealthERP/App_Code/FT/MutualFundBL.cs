@@ -9,29 +9,14 @@ namespace FT.MutualFundBL
 {
     public static class MFConfigManager
     {
-        public static string MF_OEPANEL_CHOICE
-        {
-            get { return ConfigurationManager.AppSettings["MF_OEPANEL_CHOICE"]; }
-        }
+        public static readonly string MF_OEPANEL_CHOICE = ConfigurationManager.AppSettings["MF_OEPANEL_CHOICE"];
     }
 
     public static class MFEnum
     {
-        public enum MFMasterTableTypes
-        {
-            EXCHANGE_MASTER = 1
-        }
-
-        public enum TransactionMode
-        {
-            New = 1,
-            Modify = 2
-        }
-
-        public enum Exchange
-        {
-            NSE = 1
-        }
+        public enum MFMasterTableTypes { EXCHANGE_MASTER = 1 }
+        public enum TransactionMode { New = 1, Modify = 2 }
+        public enum Exchange { NSE = 1 }
     }
 
     public class TransactionDetails
@@ -46,11 +31,10 @@ namespace FT.MutualFundBL
 
     public class Scheme
     {
-        public string SchemeCode { get; private set; }
+        public readonly string SchemeCode;
 
         // 
-        // The XPlaza group's scheme of the exchange that allows the transaction type: by ISIN when
-        // one is given, else by AMC, AMC scheme code and option
+        // The XPlaza group's scheme for the transaction type: by ISIN, else by AMC, AMC scheme code and option
         // 
         public Scheme(int nExchangeCode, string strAMCCode, string strAMCSchemeCode, string strOptionCode,
             string strTransType, string strISIN, string strConString, int nXPlazaGroupId)
@@ -68,22 +52,14 @@ namespace FT.MutualFundBL
     {
         public static DataTable GetAllowedExchange(DataTable dtExchange, string strExchangeCodes, bool bIsAdmin)
         {
-            List<string> lstFilter = new List<string>();
-            if (!bIsAdmin)
-            {
-                lstFilter.Add("bClientAllowed = 1");
-            }
-            if (strExchangeCodes.Trim().Length != 0)
-            {
-                lstFilter.Add("nExchangeCode IN (" + strExchangeCodes + ")");
-            }
             DataView dvExchange = new DataView(dtExchange);
-            dvExchange.RowFilter = string.Join(" AND ", lstFilter);
+            dvExchange.RowFilter = (bIsAdmin ? "1 = 1" : "bClientAllowed = 1") + (strExchangeCodes.Trim().Length == 0
+                ? string.Empty : " AND nExchangeCode IN (" + strExchangeCodes + ")");
             return dvExchange.ToTable();
         }
 
         // 
-        // Tables: [0] AMC codes, [1] schemes of the XPlaza group, [2] options (exchange 0: every exchange)
+        // Tables: [0] AMC codes, [1] schemes of the XPlaza group, [2] options (exchange 0: every one)
         // 
         public static GenericResponse GetMastersList(string strConString, int nXPlazaGroupId, int nExchangeCode)
         {
