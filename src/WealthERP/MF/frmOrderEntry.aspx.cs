@@ -461,8 +461,8 @@ public partial class MF_frmOrderEntry : FT.BasePage
             }
         }
 
-        int temp_Exchange = Convert.ToInt32(ddlExchange.SelectedValue);
-        oTxnDetails.ExchangeCode = temp_Exchange;
+        int nExchangeCode = Convert.ToInt32(ddlExchange.SelectedValue);
+        oTxnDetails.ExchangeCode = nExchangeCode;
         oTxnDetails.SchemeCode = hidSchemeCode.Value.Trim().ToUpper();
         oTxnDetails.AMCCode = txtAMCCode.Text.Trim().ToUpper();
         oTxnDetails.TransactionType = ddlTransType.SelectedValue.Trim();
@@ -472,7 +472,7 @@ public partial class MF_frmOrderEntry : FT.BasePage
         {
             double units = 0;
             double amount = 0;
-            if (temp_Exchange == (int)MFEnum.Exchange.NSE)
+            if (nExchangeCode == (int)MFEnum.Exchange.NSE)
             {
                 if (ddlRedeemOpt.SelectedValue.Trim() == "3")
                 {
@@ -559,9 +559,9 @@ public partial class MF_frmOrderEntry : FT.BasePage
     private void SetACLRestrictions()
     {
         //Page Rights Assoicated with the User
-        bool strRights = ACLManager.IsACLAllowed((int)ACLEnum.MFOrderEntry);
+        bool bRights = ACLManager.IsACLAllowed((int)ACLEnum.MFOrderEntry);
 
-        if (strRights == false)
+        if (bRights == false)
         {
             imgSubmit.Enabled = false;
             imgCancel.Enabled = false;
