@@ -156,9 +156,9 @@ public partial class MF_frmOrderEntry : FT.BasePage
                 string[] strFolioInfo = dsFolios.Tables[0].Rows[i]["sFolioNo"].ToString().Split("`".ToCharArray());
                 if (strFolioInfo.Length > 0)
                 {
-                    if (txtAMCCode.Text.Trim().ToUpper() == Convert.ToString(strFolioInfo[0]).Trim().ToUpper())
+                    if (txtAMCCode.Text.Trim().ToUpper() == strFolioInfo[0].Trim().ToUpper())
                     {
-                        txtFolioNo.Text = Convert.ToString(strFolioInfo[1]);
+                        txtFolioNo.Text = strFolioInfo[1];
                     }
                 }
             }
@@ -344,7 +344,7 @@ public partial class MF_frmOrderEntry : FT.BasePage
 
                 if ((bResult) && (hidLoginThruOdin.Value == "1"))
                 {
-                    hidRMSFunds.Value = MFManager.GetAvailableBalance(strClientId, strGroupId, Convert.ToInt32("2"), SessionManager.GetLoggedinUser.UserInfo.OMConString).ToString();
+                    hidRMSFunds.Value = MFManager.GetAvailableBalance(strClientId, strGroupId, 2, SessionManager.GetLoggedinUser.UserInfo.OMConString).ToString();
                 }
             }
 
@@ -413,7 +413,6 @@ public partial class MF_frmOrderEntry : FT.BasePage
 
     private GenericResponse SubmitToBL(string strOEUIMode)
     {
-        GenericResponse oResponse = new GenericResponse();
         // 
         // Get Login Details
         // 
@@ -527,8 +526,7 @@ public partial class MF_frmOrderEntry : FT.BasePage
         // 
         // Submit data to BL for processing
         // 
-        oResponse = MFManager.SubmitTransaction(oTxnDetails, ConfigManager.XPLAZA_STATUS);
-        return oResponse;
+        return MFManager.SubmitTransaction(oTxnDetails, ConfigManager.XPLAZA_STATUS);
     }
 
     public void setErrorMessage(string strErrorMessage, bool bSuccess)
