@@ -363,13 +363,13 @@ public partial class MF_frmOrderEntry : FT.BasePage
 
     private string PrepareDisplayMessage(List<string> lstMessages)
     {
-        StringBuilder sbTemp = new StringBuilder();
+        StringBuilder sbMessage = new StringBuilder();
         foreach (string strMsg in lstMessages)
         {
-            sbTemp.Append("<br/><li>");
-            sbTemp.Append(strMsg);
+            sbMessage.Append("<br/><li>");
+            sbMessage.Append(strMsg);
         }
-        return sbTemp.ToString();
+        return sbMessage.ToString();
     }
 
     protected void btnConfirm_Click(object sender, System.EventArgs e)
